@@ -890,10 +890,12 @@ namespace FindInFiles
 
 		private void WriteSettings()
 		{
-			Settings.WriteInt("Window", "Top", Top);
-			Settings.WriteInt("Window", "Left", Left);
-			Settings.WriteInt("Window", "Width", Width);
-			Settings.WriteInt("Window", "Height", Height);
+			// A minimized window sits off-screen at a tiny size, so its normal bounds are saved
+			Rectangle bounds = WindowState == FormWindowState.Minimized ? RestoreBounds : Bounds;
+			Settings.WriteInt("Window", "Top", bounds.Top);
+			Settings.WriteInt("Window", "Left", bounds.Left);
+			Settings.WriteInt("Window", "Width", bounds.Width);
+			Settings.WriteInt("Window", "Height", bounds.Height);
 			Settings.WriteInt("Window", "Splitter", splitContainer.SplitterDistance);
 			Settings.WriteInt("Window", "FilenameColumnWidth", columnHeaderFilename.Width);
 			Settings.WriteInt("Window", "LineColumnWidth", columnHeaderLine.Width);
@@ -1009,11 +1011,12 @@ namespace FindInFiles
 		{
 			// Search for the specified files in this folder
 			string[] Types = find.Types.Split(",;".ToCharArray());
-			// The types field may separate patterns with commas or semicolons. Each pattern is a
-			// separate GetFiles call on this folder only, and recursion is handled below.
+			// The types field may separate patterns with commas or semicolons, with or without
+			// spaces. Each pattern is a separate GetFiles call on this folder only, and recursion is
+			// handled below.
 			for (int c = 0; c < Types.Length; c++)
 			{
-				string[] Matches = Directory.GetFiles(folder, Types[c]);
+				string[] Matches = Directory.GetFiles(folder, Types[c].Trim());
 
 				// Process the files we found
 				foreach (string file in Matches)
@@ -1037,7 +1040,14 @@ namespace FindInFiles
 					// FindOperation was canceled
 					if (backgroundWorker.CancellationPending == true) break;
 
-					ProcessDirectory(find, subfolder, regex);
+					try
+					{
+						ProcessDirectory(find, subfolder, regex);
+					}
+					catch (UnauthorizedAccessException)
+					{
+						// skip subfolders that can't be read
+					}
 				}
 			}
 		}
@@ -1045,7 +1055,7 @@ namespace FindInFiles
 		private static bool IsPrintable(ref string line)
 		{
 			for (int i = 0; i < line.Length; i++)
-				if (line[i] != '\t' && ((line[i] & 0x7f) < 32 || (line[i] & 0x7f) > 126)) return false;
+				if (line[i] != '\t' && line[i] < 0x100 && ((line[i] & 0x7f) < 32 || (line[i] & 0x7f) > 126)) return false;
 
 			return true;
 		}
@@ -1174,6 +1184,10 @@ namespace FindInFiles
 					imageList.Images.Add(psfi.iIcon.ToString(), Icon.FromHandle(psfi.hIcon));
 
 				fileItem.ImageIndex = imageList.Images.IndexOfKey(psfi.iIcon.ToString());
+
+				// The image list keeps its own copy of the icon
+				API.DestroyIcon(psfi.hIcon);
+				System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pidl);
 
 				// Add item and display result in user interface
 				matchedFilesList.BeginUpdate();
@@ -1309,8 +1323,11 @@ namespace FindInFiles
 		{
 			progressBar.Visible = false;
 			// RunWorkerCompleted runs on the UI thread. This runs after a normal finish, a cancel,
-			// or an early return on a bad pattern.
-			statusLabel.Text = String.Format("Complete, {0} files found.", matchedFilesList.Items.Count);
+			// an early return on a bad pattern, or an error such as a folder that can't be read.
+			if (e.Error != null)
+				statusLabel.Text = "Error: " + e.Error.Message;
+			else
+				statusLabel.Text = String.Format("Complete, {0} files found.", matchedFilesList.Items.Count);
 			findBtn.Text = "Find All";
 			findBtn.Enabled = true;
 

@@ -125,7 +125,17 @@ namespace FindInFiles
                                 File.Move(appPath, oldPath);
                                 File.Copy(newExecutablePath, appPath, true);
                             }
-                            catch { updateFailed = true; }
+                            catch
+                            {
+                                updateFailed = true;
+
+                                //the rename succeeded: restore the executable under its own name
+                                if (File.Exists(oldPath))
+                                {
+                                    File.Delete(appPath);
+                                    File.Move(oldPath, appPath);
+                                }
+                            }
 
                             if (updateFailed == false)
                             {
@@ -201,7 +211,11 @@ namespace FindInFiles
             {
                 files = System.IO.Directory.GetFiles(cmbFolder.Text, txtFilter.Text, so);
             }
-            catch { return; }
+            catch (Exception err)
+            {
+                MessageBox.Show(this, err.Message);
+                return;
+            }
 
             var resultCollection = lvResults.ItemsSource as ObservableCollection<ResultFile>;
 
@@ -282,6 +296,7 @@ namespace FindInFiles
             }
 
             //execute search in background
+            forceStop = false;
             BackgroundWorker bw = new BackgroundWorker();
             Argument arg = new Argument(files, textToFind, caseSensitive, matchWholeWord);
             bw.DoWork += new DoWorkEventHandler(worker_DoWork);
@@ -381,7 +396,7 @@ namespace FindInFiles
                 try
                 {
                     //word boundaries
-                    Regex r = new Regex(@"\b" + v + @"\b");
+                    Regex r = new Regex(@"\b" + Regex.Escape(v) + @"\b");
                     MatchCollection m = r.Matches(s);
                     return m.Count;
                 }

@@ -23,6 +23,10 @@ namespace FindInFiles.Shell
 		[return: MarshalAs(UnmanagedType.Bool)]
 		public static extern bool SetForegroundWindow(IntPtr hWnd);
 
+		[DllImport("user32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool DestroyIcon(IntPtr hIcon);
+
 		// Shell file information
 		[Flags]
 		public enum SHGFI : uint

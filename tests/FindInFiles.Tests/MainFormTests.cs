@@ -91,8 +91,14 @@ namespace FindInFiles.Tests
 			foreach (string box in new[] { "caseCheckBox", "wordCheckBox", "regExpCheckBox", "subDirsCheckBox" })
 				Get<CheckBox>(box).Checked = ticked.Contains(box);
 
+			Find();
+		}
+
+		// Presses Find All and waits for the search to end
+		void Find()
+		{
 			Get<Button>("findBtn").PerformClick();
-			Pump(() => Status.StartsWith("Complete"));
+			Pump(() => !Status.StartsWith("Working"));
 		}
 
 		// The matched files as "name:matches", in list order
@@ -365,6 +371,9 @@ namespace FindInFiles.Tests
 			Search("x", "*.md,*.txt");
 			Assert.Equal("a.txt:1 c.md:1", Results());
 
+			Search("x", "*.md; *.cs");
+			Assert.Equal("b.cs:1 c.md:1", Results());
+
 			Search("x", "");
 			Assert.Equal("a.txt:1 b.cs:1 c.md:1", Results());
 
@@ -377,11 +386,34 @@ namespace FindInFiles.Tests
 		{
 			Write("a.txt", "xx y x\n");
 			Write("b.dat", "xx\n\u0001\n");
+			Write("c.txt", "x\u2019s\n");
 			Open();
 
 			Search("x*", "", "regExpCheckBox");
 
-			Assert.Equal("a.txt:2", Results());
+			Assert.Equal("a.txt:2 c.txt:1", Results());
+		}
+
+		[Fact]
+		public void UnreadableSubFoldersAreSkipped_AFolderThatCannotBeSearchedIsAnError()
+		{
+			Write("a.txt", "x");
+			Write("locked/b.txt", "x");
+			Write("sub/c.txt", "x");
+			string locked = Path.Combine(folder, "locked");
+			Process.Start("chmod", "000 " + locked).WaitForExit();
+			Open();
+
+			// The test command takes from root its right to read any folder
+			Assert.Throws<UnauthorizedAccessException>(() => Directory.GetFiles(locked));
+			Search("x", "", "subDirsCheckBox");
+			Process.Start("chmod", "700 " + locked).WaitForExit();
+			Assert.Equal("a.txt:1 c.txt:1", Results());
+			Assert.Equal("Complete, 2 files found.", Status);
+
+			Type("folderComboBox", Path.Combine(folder, "missing"));
+			Find();
+			Assert.StartsWith("Error: ", Status);
 		}
 
 		[Fact]
